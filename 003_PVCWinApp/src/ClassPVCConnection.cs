@@ -50,7 +50,7 @@ namespace PVCWinApp
 
             mID = "";
             mportfound.Name = "";
-            mportfound.LineType = ClassPVCPortSettings.FoundPort.ptype.usb;
+            mportfound.LineType = ClassPVCPortSettings.FoundPort.ptype.ptype_USB;
             mpvcreply = false;
         }
 

@@ -231,7 +231,7 @@ namespace PVCWinApp
                             string finalfile = mInstrumentOptions.FileRoot + " " + mReport.ApplicationName + " " + filedt;
 
                             // Save native format if selected
-                            if (mInstrumentOptions.ActionSave == ClassPVCInstrumentParameters.yesno.yes)
+                            if (mInstrumentOptions.ActionSave == ClassPVCInstrumentParameters.yesno.Yes)
                             {
                                 try
                                 {
@@ -247,7 +247,7 @@ namespace PVCWinApp
                                     }
 
                                     lfile = mInstrumentOptions.DirectSave + @"\" + finalfile + ".pvc";
-                                    mReport.Export(expaction.PVCFile, lfile, null);
+                                    mReport.Export(expaction.save, lfile, null);
                                 }
                                 catch (Exception efail1)
                                 {
@@ -256,7 +256,7 @@ namespace PVCWinApp
                             }
 
                             // Save csv format if selected
-                            if (mInstrumentOptions.ActionCSV == ClassPVCInstrumentParameters.yesno.yes)
+                            if (mInstrumentOptions.ActionCSV == ClassPVCInstrumentParameters.yesno.Yes)
                             {
                                 try
                                 {
@@ -268,7 +268,7 @@ namespace PVCWinApp
                                     }
 
                                     lfile = mInstrumentOptions.DirectCSV + @"\" + finalfile + ".csv";
-                                    mReport.Export(expaction.CSVFile, lfile, null);
+                                    mReport.Export(expaction.expcsv, lfile, null);
                                 }
                                 catch (Exception efail1)
                                 {
@@ -277,7 +277,7 @@ namespace PVCWinApp
                             }
 
                             // Save tsv format if selected
-                            if (mInstrumentOptions.ActionTSV == ClassPVCInstrumentParameters.yesno.yes)
+                            if (mInstrumentOptions.ActionTSV == ClassPVCInstrumentParameters.yesno.Yes)
                             {
                                 try
                                 {
@@ -289,7 +289,7 @@ namespace PVCWinApp
                                     }
 
                                     lfile = mInstrumentOptions.DirectTSV + @"\" + finalfile + ".txt";
-                                    mReport.Export(expaction.TSVFile, lfile, null);
+                                    mReport.Export(expaction.exptsv, lfile, null);
                                 }
                                 catch (Exception efail1)
                                 {
@@ -298,8 +298,8 @@ namespace PVCWinApp
                             }
 
                             // Save EMF format if selected
-                            if ((mInstrumentOptions.ActionEMF == ClassPVCInstrumentParameters.EMFFormat.graphandtable) ||
-                                (mInstrumentOptions.ActionEMF == ClassPVCInstrumentParameters.EMFFormat.graphonly))
+                            if ((mInstrumentOptions.ActionEMF == ClassPVCInstrumentParameters.EMFFormat.Complete) ||
+                                (mInstrumentOptions.ActionEMF == ClassPVCInstrumentParameters.EMFFormat.Graph_only))
                             {
                                 try
                                 {
@@ -311,13 +311,13 @@ namespace PVCWinApp
                                     }
 
                                     lfile = mInstrumentOptions.DirectEMF + @"\" + finalfile + ".emf";
-                                    if (mInstrumentOptions.ActionEMF == ClassPVCInstrumentParameters.EMFFormat.graphandtable)
+                                    if (mInstrumentOptions.ActionEMF == ClassPVCInstrumentParameters.EMFFormat.Complete)
                                     {
-                                        mReport.Export(expaction.EMFFile, lfile, null);
+                                        mReport.Export(expaction.expemf, lfile, null);
                                     }
                                     else
                                     {
-                                        mReport.Export(expaction.EMFGraphFile, lfile, null);
+                                        mReport.Export(expaction.expemfgraph, lfile, null);
                                     }
                                 }
                                 catch (Exception efail1)
@@ -328,7 +328,7 @@ namespace PVCWinApp
 
 
                             // Save RTF format if selected
-                            if (mInstrumentOptions.ActionRTF == ClassPVCInstrumentParameters.yesno.yes)
+                            if (mInstrumentOptions.ActionRTF == ClassPVCInstrumentParameters.yesno.Yes)
                             {
                                 try
                                 {
@@ -340,7 +340,7 @@ namespace PVCWinApp
                                     }
 
                                     lfile = mInstrumentOptions.DirectRTF + @"\" + finalfile + ".rtf";
-                                    mReport.Export(expaction.RTFFile, lfile, null);
+                                    mReport.Export(expaction.exprtf, lfile, null);
                                 }
                                 catch (Exception efail1)
                                 {
@@ -350,9 +350,9 @@ namespace PVCWinApp
 
                             // Save Excel format if selected
                             if (ClassPVCAppSettings.ExportExcel &&
-                                ((mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.report) ||
-                                (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.table) ||
-                                (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.reportandtable)))
+                                ((mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.Report) ||
+                                (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.Table) ||
+                                (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.Both)))
                             {
                                 // msg records which Excel step was running when an exception
                                 // occurred, so the message names "Report" or "Table"; it stays
@@ -370,8 +370,8 @@ namespace PVCWinApp
                                         di.Create();
                                     }
 
-                                    if ((mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.report) ||
-                                    (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.reportandtable))
+                                    if ((mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.Report) ||
+                                    (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.Both))
                                     {
                                         msg = "Report";
 
@@ -379,30 +379,30 @@ namespace PVCWinApp
                                         // The template path is passed only when templates are
                                         // enabled; otherwise null goes to Export, just as it does
                                         // for the formats that have no template.
-                                        if (mInstrumentOptions.ExcelEnableXLT == ClassPVCInstrumentParameters.yesno.yes)
+                                        if (mInstrumentOptions.ExcelEnableXLT == ClassPVCInstrumentParameters.yesno.Yes)
                                         {
-                                            mReport.Export(expaction.XLSFile, lfile, mInstrumentOptions.ExcelFileXLT);
+                                            mReport.Export(expaction.expxlsReport, lfile, mInstrumentOptions.ExcelFileXLT);
                                         }
                                         else
                                         {
-                                            mReport.Export(expaction.XLSFile, lfile, null);
+                                            mReport.Export(expaction.expxlsReport, lfile, null);
                                         }
                                     }
 
-                                    if ((mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.table) ||
-                                    (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.reportandtable))
+                                    if ((mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.Table) ||
+                                    (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.Both))
                                     {
                                         msg = "Table";
 
                                         // Need to distinguish file name here!
                                         lfile = mInstrumentOptions.DirectXLS + @"\" + finalfile + "X.xls";
-                                        if (mInstrumentOptions.ExcelEnableXLT == ClassPVCInstrumentParameters.yesno.yes)
+                                        if (mInstrumentOptions.ExcelEnableXLT == ClassPVCInstrumentParameters.yesno.Yes)
                                         {
-                                            mReport.Export(expaction.XLSTableFile, lfile, mInstrumentOptions.ExcelFileXLT);
+                                            mReport.Export(expaction.expxlsTable, lfile, mInstrumentOptions.ExcelFileXLT);
                                         }
                                         else
                                         {
-                                            mReport.Export(expaction.XLSTableFile, lfile, null);
+                                            mReport.Export(expaction.expxlsTable, lfile, null);
                                         }
                                     }
                                 }
@@ -413,7 +413,7 @@ namespace PVCWinApp
                             }
                             
                             // Generate print format if selected
-                            if (mInstrumentOptions.ActionPrint == ClassPVCInstrumentParameters.yesno.yes)
+                            if (mInstrumentOptions.ActionPrint == ClassPVCInstrumentParameters.yesno.Yes)
                             {
                                 try
                                 {
@@ -421,7 +421,7 @@ namespace PVCWinApp
                                     // For printing, the second argument is the configured printer
                                     // instead of a file path, so no directory handling is needed
                                     // here.
-                                    mReport.Export(expaction.DirectPrint, ClassPVCAppSettings.AppPrinter, null);
+                                    mReport.Export(expaction.print, ClassPVCAppSettings.AppPrinter, null);
                                 }
                                 catch (Exception efail1)
                                 {
@@ -590,11 +590,11 @@ namespace PVCWinApp
                 // Each directory property shows an empty string and ignores edits while its format
                 // is switched off, so the grid shows only paths that are in use. An empty value is
                 // never stored, which means a directory cannot be cleared from here.
-                return mInstrumentOptions.ActionSave == ClassPVCInstrumentParameters.yesno.yes ? mInstrumentOptions.DirectSave : "";
+                return mInstrumentOptions.ActionSave == ClassPVCInstrumentParameters.yesno.Yes ? mInstrumentOptions.DirectSave : "";
             }
             set
             {
-                if ((mInstrumentOptions.ActionSave == ClassPVCInstrumentParameters.yesno.yes) && (value != String.Empty))
+                if ((mInstrumentOptions.ActionSave == ClassPVCInstrumentParameters.yesno.Yes) && (value != String.Empty))
                 {
                     mInstrumentOptions.DirectSave = value;
                 }
@@ -608,11 +608,11 @@ namespace PVCWinApp
         {
             get
             {
-                return mInstrumentOptions.ActionCSV == ClassPVCInstrumentParameters.yesno.yes ? mInstrumentOptions.DirectCSV : "";
+                return mInstrumentOptions.ActionCSV == ClassPVCInstrumentParameters.yesno.Yes ? mInstrumentOptions.DirectCSV : "";
             }
             set
             {
-                if ((mInstrumentOptions.ActionCSV == ClassPVCInstrumentParameters.yesno.yes) && (value != String.Empty))
+                if ((mInstrumentOptions.ActionCSV == ClassPVCInstrumentParameters.yesno.Yes) && (value != String.Empty))
                 {
                     mInstrumentOptions.DirectCSV = value;
                 }
@@ -626,11 +626,11 @@ namespace PVCWinApp
         {
             get
             {
-                return mInstrumentOptions.ActionTSV == ClassPVCInstrumentParameters.yesno.yes ? mInstrumentOptions.DirectTSV : "";
+                return mInstrumentOptions.ActionTSV == ClassPVCInstrumentParameters.yesno.Yes ? mInstrumentOptions.DirectTSV : "";
             }
             set
             {
-                if ((mInstrumentOptions.ActionTSV == ClassPVCInstrumentParameters.yesno.yes) && (value != String.Empty))
+                if ((mInstrumentOptions.ActionTSV == ClassPVCInstrumentParameters.yesno.Yes) && (value != String.Empty))
                 {
                     mInstrumentOptions.DirectTSV = value;
                 }
@@ -644,14 +644,14 @@ namespace PVCWinApp
         {
             get
             {
-                return ((mInstrumentOptions.ActionEMF == ClassPVCInstrumentParameters.EMFFormat.graphandtable) ||
-                    (mInstrumentOptions.ActionEMF == ClassPVCInstrumentParameters.EMFFormat.graphonly)?
+                return ((mInstrumentOptions.ActionEMF == ClassPVCInstrumentParameters.EMFFormat.Complete) ||
+                    (mInstrumentOptions.ActionEMF == ClassPVCInstrumentParameters.EMFFormat.Graph_only)?
                     mInstrumentOptions.DirectEMF : "");
             }
             set
             {
-                if (((mInstrumentOptions.ActionEMF == ClassPVCInstrumentParameters.EMFFormat.graphandtable) ||
-                    (mInstrumentOptions.ActionEMF == ClassPVCInstrumentParameters.EMFFormat.graphonly)) &&
+                if (((mInstrumentOptions.ActionEMF == ClassPVCInstrumentParameters.EMFFormat.Complete) ||
+                    (mInstrumentOptions.ActionEMF == ClassPVCInstrumentParameters.EMFFormat.Graph_only)) &&
                     (value != String.Empty))
                 {
                     mInstrumentOptions.DirectEMF = value;
@@ -666,11 +666,11 @@ namespace PVCWinApp
         {
             get
             {
-                return mInstrumentOptions.ActionRTF == ClassPVCInstrumentParameters.yesno.yes ? mInstrumentOptions.DirectRTF : "";
+                return mInstrumentOptions.ActionRTF == ClassPVCInstrumentParameters.yesno.Yes ? mInstrumentOptions.DirectRTF : "";
             }
             set
             {
-                if ((mInstrumentOptions.ActionRTF == ClassPVCInstrumentParameters.yesno.yes) && (value != String.Empty))
+                if ((mInstrumentOptions.ActionRTF == ClassPVCInstrumentParameters.yesno.Yes) && (value != String.Empty))
                 {
                     mInstrumentOptions.DirectRTF = value;
                 }
@@ -684,16 +684,16 @@ namespace PVCWinApp
         {
             get
             {
-                return ((mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.reportandtable) ||
-                    (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.report) ||
-                    (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.table) ?
+                return ((mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.Both) ||
+                    (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.Report) ||
+                    (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.Table) ?
                     mInstrumentOptions.DirectXLS : "");
             }
             set
             {
-                if (((mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.reportandtable) ||
-                    (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.report) ||
-                    (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.table)) &&
+                if (((mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.Both) ||
+                    (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.Report) ||
+                    (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.Table)) &&
                     (value != String.Empty))
                 {
                     mInstrumentOptions.DirectXLS = value;
@@ -779,7 +779,7 @@ namespace PVCWinApp
         {
             // When the application-wide Excel switch is off, the grid always shows none and drops
             // edits, but the stored ActionXLS keeps its old value.
-            get { return ClassPVCAppSettings.ExportExcel ? mInstrumentOptions.ActionXLS : ClassPVCInstrumentParameters.excelFormat.none; }
+            get { return ClassPVCAppSettings.ExportExcel ? mInstrumentOptions.ActionXLS : ClassPVCInstrumentParameters.excelFormat.No; }
             set { if (ClassPVCAppSettings.ExportExcel) mInstrumentOptions.ActionXLS = value; }
         }
 
@@ -792,16 +792,16 @@ namespace PVCWinApp
                 // Only the reportandtable test goes through Save_Report_To_Excel_File, so it alone
                 // respects the application-wide Excel switch; the report and table tests read the
                 // stored value directly.
-                return ((Save_Report_To_Excel_File == ClassPVCInstrumentParameters.excelFormat.reportandtable) ||
-                    (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.report) ||
-                    (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.table) ?
-                    mInstrumentOptions.ExcelEnableXLT : ClassPVCInstrumentParameters.yesno.no);
+                return ((Save_Report_To_Excel_File == ClassPVCInstrumentParameters.excelFormat.Both) ||
+                    (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.Report) ||
+                    (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.Table) ?
+                    mInstrumentOptions.ExcelEnableXLT : ClassPVCInstrumentParameters.yesno.No);
             }
             set
             {
-                if ((Save_Report_To_Excel_File == ClassPVCInstrumentParameters.excelFormat.reportandtable) ||
-                    (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.report) ||
-                    (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.table))
+                if ((Save_Report_To_Excel_File == ClassPVCInstrumentParameters.excelFormat.Both) ||
+                    (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.Report) ||
+                    (mInstrumentOptions.ActionXLS == ClassPVCInstrumentParameters.excelFormat.Table))
                 {
                     mInstrumentOptions.ExcelEnableXLT = value;
                 }
@@ -817,11 +817,11 @@ namespace PVCWinApp
             {
                 // The template path is shown and editable only while Excel_Use_Template reads yes,
                 // so it depends on the same Excel format conditions.
-                return Excel_Use_Template == ClassPVCInstrumentParameters.yesno.yes ? mInstrumentOptions.ExcelFileXLT : "";
+                return Excel_Use_Template == ClassPVCInstrumentParameters.yesno.Yes ? mInstrumentOptions.ExcelFileXLT : "";
             }
             set
             {
-                if ((Excel_Use_Template == ClassPVCInstrumentParameters.yesno.yes) && (value != String.Empty))
+                if ((Excel_Use_Template == ClassPVCInstrumentParameters.yesno.Yes) && (value != String.Empty))
                 {
                     mInstrumentOptions.ExcelFileXLT = value;
                 }

@@ -127,7 +127,6 @@ namespace PVCWinAppViewer
          //
          this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
          this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-         this.AutoSize = true;
          this.ClientSize = new System.Drawing.Size(692, 546);
          this.Controls.Add(this.toolStripViewer);
          this.HelpButton = true;
@@ -275,9 +274,9 @@ namespace PVCWinAppViewer
          if (mReport.EnsureComplete())
          {
             // A report that names no view is shown as a bar graph.
-            if (mReport.DisplayView == ClassPVCInstrumentParameters.DisplayFormat.None)
+            if (mReport.DisplayView == ClassPVCInstrumentParameters.DisplayFormat.No)
             {
-               mReport.DisplayView = ClassPVCInstrumentParameters.DisplayFormat.BarGraph;
+               mReport.DisplayView = ClassPVCInstrumentParameters.DisplayFormat.Complete;
             }
             mReport.DisplayReport();
             this.Text = formtitle + " - " + Path.GetFileNameWithoutExtension(pvcfile);

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.Globalization;
+using Excel = Microsoft.Office.Interop.Excel;
 
 namespace PVCExcelClassLibrary
 {

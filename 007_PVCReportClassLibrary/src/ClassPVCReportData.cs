@@ -16,7 +16,7 @@ using PVCSettingsClassLibrary;
 using PVCSVClassLibrary;
 using PVCExcelClassLibrary;
 using ZenlaVan;
-using ClassPVCPrinterLibrary;
+using PVCPrinterClassLibrary;
 
 namespace PVCReportClassLibrary
 {
@@ -415,7 +415,7 @@ namespace PVCReportClassLibrary
 			string str;
 			bool done;
 
-			ClassPVCSV o = new ClassPVCSV(ClassPVCSV.separators.pvc);
+			ClassPVCSV o = new ClassPVCSV(ClassPVCSV.separators.space);
 
 			done = o.Open(destination);
 			if(done == true)
@@ -500,11 +500,11 @@ namespace PVCReportClassLibrary
 			
 			if(action == expaction.exptsv)
 			{
-				o = new ClassPVCSV(ClassPVCSV.separators.tsv);
+				o = new ClassPVCSV(ClassPVCSV.separators.tab);
 			}
 			else
 			{
-				o = new ClassPVCSV(ClassPVCSV.separators.csv);
+				o = new ClassPVCSV(ClassPVCSV.separators.comma);
 			}
 
 			done = o.Open(destination);
@@ -959,7 +959,7 @@ namespace PVCReportClassLibrary
             // rewound to their own first page.
             if (this.mDisplayItemPageIndex != 0)
             {
-                if (viewstyle == ClassPVCInstrumentParameters.DisplayFormat.trend)
+                if (viewstyle == ClassPVCInstrumentParameters.DisplayFormat.Complete)
                 {
                     foreach (ClassPVCReportElement element in mReportDefinition.mItems)
                     {
@@ -988,7 +988,7 @@ namespace PVCReportClassLibrary
             if ((this.mDisplayItemPageIndex + 1) < this.mDisplayItemFirstOnPage.Count)
             {
                 this.mDisplayItemPageIndex++;
-                if (viewstyle == ClassPVCInstrumentParameters.DisplayFormat.trend)
+                if (viewstyle == ClassPVCInstrumentParameters.DisplayFormat.Complete)
                 {
                     // A table that begins this page is told to move on to its next page of rows.
                     ClassPVCReportElement element = (ClassPVCReportElement)mReportDefinition.mItems[(int)mDisplayItemFirstOnPage[this.mDisplayItemPageIndex]];
@@ -1013,7 +1013,7 @@ namespace PVCReportClassLibrary
         {
             if (this.mDisplayItemPageIndex > 0)
             {
-                if (viewstyle == ClassPVCInstrumentParameters.DisplayFormat.trend)
+                if (viewstyle == ClassPVCInstrumentParameters.DisplayFormat.Complete)
                 {
                     // A table that begins the current page is stepped back before the page index
                     // moves back.
@@ -1038,7 +1038,7 @@ namespace PVCReportClassLibrary
             mDisplayItemPageIndex = 0;
             mDisplayItemFirstOnPage.Clear();
 
-            if (viewstyle == ClassPVCInstrumentParameters.DisplayFormat.trend)
+            if (viewstyle == ClassPVCInstrumentParameters.DisplayFormat.Complete)
             {
                 // In trend view, page 0 always starts at item 0, and later page starts are found
                 // while drawing. In xy view, each graph item becomes its own page.
@@ -1053,7 +1053,7 @@ namespace PVCReportClassLibrary
                     }
                 }
             }
-            else if (viewstyle == ClassPVCInstrumentParameters.DisplayFormat.xy)
+            else if (viewstyle == ClassPVCInstrumentParameters.DisplayFormat.Graph_only)
             {
                 int iIndex=0;
                 while(iIndex < mReportDefinition.mItems.Count)
@@ -1103,7 +1103,7 @@ namespace PVCReportClassLibrary
         public void DisplayPageCurrent(expdraw drawInfo, ClassPVCInstrumentParameters.DisplayFormat viewstyle)
         {
             // The development view style draws nothing at all.
-            if (viewstyle != ClassPVCInstrumentParameters.DisplayFormat.development)
+            if (viewstyle != ClassPVCInstrumentParameters.DisplayFormat.No)
             {
                 exportinfo export = new exportinfo(ref drawInfo);
 
@@ -1136,7 +1136,7 @@ namespace PVCReportClassLibrary
                 if ((mReportDefinition.mItems.Count > 0) && (mDisplayItemFirstOnPage.Count > mDisplayItemPageIndex))
                 {
                     int elementIndex = (int)mDisplayItemFirstOnPage[mDisplayItemPageIndex];
-                    if (viewstyle == ClassPVCInstrumentParameters.DisplayFormat.trend)
+                    if (viewstyle == ClassPVCInstrumentParameters.DisplayFormat.Complete)
                     {
                         bool more = true;
                         // In trend view, a graph's height is half the width scaled by the block
@@ -1256,7 +1256,7 @@ namespace PVCReportClassLibrary
                 {
                     switch (cell.format)
                     {
-                        case xlsDataType.general:
+                        case xlsDataType.General:
                             export.Add(cell.value,
                                        cell.row + tablestart,
                                        cell.column,
@@ -1267,10 +1267,10 @@ namespace PVCReportClassLibrary
                             if (cell.MergeCells > xlsCellLength)
                                 tablestart += (int)Math.Floor((double)cell.MergeCells / (double)xlsCellLength);
                             break;
-                        case xlsDataType.text:
+                        case xlsDataType.String:
                             export.Add(cell.value, cell.row + tablestart, cell.column);
                             break;
-                        case xlsDataType.number:
+                        case xlsDataType.Number:
                             {
                                 double dValue;
                                 CultureInfo uk = CultureInfo.CreateSpecificCulture("en-GB");
@@ -1301,13 +1301,13 @@ namespace PVCReportClassLibrary
                                 }
                             }
                             break;
-                        case xlsDataType.timespan:
+                        case xlsDataType.Time:
                             export.Add(cell.value, cell.row + tablestart, cell.column);
                             break;
-                        case xlsDataType.header:
+                        case xlsDataType.Header:
                             export.Header(cell.value, xlsCellLength);
                             break;
-                        case xlsDataType.footer:
+                        case xlsDataType.Footer:
                             export.Footer(cell.value, xlsCellLength, cell.row + tablestart + 1);
                             break;
                     }
@@ -1562,13 +1562,13 @@ namespace PVCReportClassLibrary
                         cellData.value = xlsHeader;
                         cellData.row = 0;
                         cellData.column = 0;
-                        cellData.format = xlsDataType.header;
+                        cellData.format = xlsDataType.Header;
                         xlsTable.Add(cellData);
                         mReportDefinition.xlsData.Add(cellData);
                         cellData.value = xlsFooter;
                         cellData.row = xlsRowIndex;
                         cellData.column = 0;
-                        cellData.format = xlsDataType.footer;
+                        cellData.format = xlsDataType.Footer;
                         xlsTable.Add(cellData);
                         mReportDefinition.xlsData.Add(cellData);
                         mReportDefinition.xlsCellLength = xlsCellLength;
@@ -2014,16 +2014,16 @@ namespace PVCReportClassLibrary
                             switch (args[0].ToString().Substring(i, 1))
                             {
                                 case "S":
-                                    xlsColumnFormat[i] = xlsDataType.text;
+                                    xlsColumnFormat[i] = xlsDataType.String;
                                     break;
                                 case "N":
-                                    xlsColumnFormat[i] = xlsDataType.number;
+                                    xlsColumnFormat[i] = xlsDataType.Number;
                                     break;
                                 case "T":
-                                    xlsColumnFormat[i] = xlsDataType.timespan;
+                                    xlsColumnFormat[i] = xlsDataType.Time;
                                     break;
                                 default:
-                                    xlsColumnFormat[i] = xlsDataType.general;
+                                    xlsColumnFormat[i] = xlsDataType.General;
                                     break;
                             }
                         }
@@ -2080,7 +2080,7 @@ namespace PVCReportClassLibrary
                         cellData.row = xlsRowIndex;
                         cellData.column = xlsColIndex;
                         cellData.value = args[0].ToString();
-                        cellData.format = xlsDataType.general;
+                        cellData.format = xlsDataType.General;
                         // For $XPT, the cell merges one column for every 10 characters of text.
                         // For example, a 45-character string merges 4 columns.
                         cellData.MergeCells = cellData.value.Length / 10;
@@ -2134,7 +2134,7 @@ namespace PVCReportClassLibrary
                             }
                             else
                             {
-                                cellData.format = xlsDataType.general;
+                                cellData.format = xlsDataType.General;
                             }
                             xlsColIndex++;
                             xlsTable.Add(cellData);

@@ -61,7 +61,7 @@ namespace PVCReportClassLibrary
             set
             {
                 mView = value;
-                if (mView != ClassPVCInstrumentParameters.DisplayFormat.invalid)
+                if (mView != ClassPVCInstrumentParameters.DisplayFormat.No)
                 {
                     if (mReport.IsComplete())
                     {
@@ -89,7 +89,7 @@ namespace PVCReportClassLibrary
             // The data is filled even for an invalid view, so it is ready when a valid Style is
             // set later.
             mReport.Fill(reportdata);
-            if (mView != ClassPVCInstrumentParameters.DisplayFormat.invalid)
+            if (mView != ClassPVCInstrumentParameters.DisplayFormat.No)
             {
                 mReport.DisplayPageReset(mView);
                 toolStripComboBoxView.SelectedIndex = (int)mView - 1;
