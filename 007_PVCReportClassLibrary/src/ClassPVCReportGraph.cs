@@ -56,6 +56,9 @@ namespace PVCReportClassLibrary
 							exportInfo.mSV.CellNext();
 							exportInfo.mSV.Cell(ClassPVCAttributes.pvccolour(linecolour));
 							exportInfo.mSV.CellNext();
+							// $PXY reads the count from the fourth argument, after the colour.
+							exportInfo.mSV.Cell(ClassPVCAttributes.pvccolour(linecolour));
+							exportInfo.mSV.CellNext();
 							// The point count comes before the x,y pairs, so a curve of 3 points
 							// takes 6 value cells after the count.
 							exportInfo.mSV.Cell(points.Count.ToString());
