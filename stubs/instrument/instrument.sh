@@ -62,10 +62,10 @@ case $cmd in
     "$0" stop "$port" 2>/dev/null
     link="$PWD/$port"
     rm -f "$link" "$state/$port.dev" "$state/$port.log"
-    socat pty,link="$link",raw,echo=0 pty,link="$state/$port.dev",raw,echo=0 &
+    socat pty,link="$link",raw,echo=0 pty,link="$state/$port.dev",raw,echo=0 </dev/null >/dev/null 2>&1 &
     echo $! > "$state/$port.pids"
     for _ in $(seq 50); do [ -e "$link" ] && [ -e "$state/$port.dev" ] && break; sleep 0.1; done
-    respond "$state/$port.dev" "$state/$port.log" "$3" "$4" "${5:-1.0}" "${6:-1 2 0}" &
+    respond "$state/$port.dev" "$state/$port.log" "$3" "$4" "${5:-1.0}" "${6:-1 2 0}" </dev/null >/dev/null 2>&1 &
     echo $! >> "$state/$port.pids"
     registry "$serialcomm" "\\Device\\VCP${port#COM}" "$port"
     registry "$ports" "$port:" ""
