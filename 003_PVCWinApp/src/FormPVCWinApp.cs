@@ -366,7 +366,7 @@ namespace PVCWinApp
         {
             if (ClassPVCAppSettings.RunInTray)
             {
-                WindowState = FormWindowState.Minimized;
+                ToTray();
             }
         }
 
@@ -377,9 +377,14 @@ namespace PVCWinApp
         {
             if ((WindowState == FormWindowState.Minimized) && ClassPVCAppSettings.RunInTray)
             {
-                notifyIconTray.Visible = true;
-                Hide();
+                ToTray();
             }
+        }
+
+        private void ToTray()
+        {
+            notifyIconTray.Visible = true;
+            Hide();
         }
 
         private void notifyIconTray_DoubleClick(object sender, EventArgs e)

@@ -133,7 +133,12 @@ namespace PVCSettingsClassLibrary
         public static void Save()
         {
             // Needed for any change made through the setters below to persist; the setters alone
-            // only change memory.
+            // only change memory. Each setting is given its own value first: Mono writes a setting
+            // still at its default as an empty value, which would read back blank.
+            foreach (System.Configuration.SettingsProperty setting in PVCAppSettings.Default.Properties)
+            {
+                PVCAppSettings.Default[setting.Name] = PVCAppSettings.Default[setting.Name];
+            }
             PVCAppSettings.Default.Save();
         }
         /// <summary>
