@@ -273,7 +273,7 @@ namespace PVCWinAppViewer
          // previous file name.
          if (mReport.EnsureComplete())
          {
-            // A report that names no view is shown as a bar graph.
+            // A report that names no view is shown in the Complete view.
             if (mReport.DisplayView == ClassPVCInstrumentParameters.DisplayFormat.No)
             {
                mReport.DisplayView = ClassPVCInstrumentParameters.DisplayFormat.Complete;

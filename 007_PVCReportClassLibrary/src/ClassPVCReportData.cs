@@ -1102,7 +1102,7 @@ namespace PVCReportClassLibrary
         /// <param name="viewstyle">Specify trend or xy display style</param>
         public void DisplayPageCurrent(expdraw drawInfo, ClassPVCInstrumentParameters.DisplayFormat viewstyle)
         {
-            // The development view style draws nothing at all.
+            // The view No draws nothing at all.
             if (viewstyle != ClassPVCInstrumentParameters.DisplayFormat.No)
             {
                 exportinfo export = new exportinfo(ref drawInfo);
