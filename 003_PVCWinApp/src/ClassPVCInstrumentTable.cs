@@ -113,6 +113,15 @@ namespace PVCWinApp
             Instruments.Restore(instid);
             instrument.AllOptions = Instruments.Recover(instid);
             htInstruments.Add(instrument.UniqueID, instrument);
+            // The reload replaces every stored options object; the other instruments' own objects
+            // go back in their place, or their later changes would not reach the file.
+            foreach (ClassPVCInstrument other in htInstruments.Values)
+            {
+                if (other != instrument)
+                {
+                    Instruments.Update(other.AllOptions);
+                }
+            }
         }
 
         // write instrument options to file.

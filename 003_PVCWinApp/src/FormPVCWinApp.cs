@@ -36,6 +36,7 @@ namespace PVCWinApp
         private ColumnHeader columnName;
         private ColumnHeader columnSerial;
         private ColumnHeader columnStatus;
+        private ColumnHeader columnFound;
         private ImageList imageListProducts;
         private ImageList imageListStatus;
         private NotifyIcon notifyIconTray;
@@ -76,6 +77,7 @@ namespace PVCWinApp
             this.columnName = new ColumnHeader();
             this.columnSerial = new ColumnHeader();
             this.columnStatus = new ColumnHeader();
+            this.columnFound = new ColumnHeader();
             this.imageListProducts = new ImageList(this.components);
             this.imageListStatus = new ImageList(this.components);
             this.notifyIconTray = new NotifyIcon(this.components);
@@ -127,19 +129,21 @@ namespace PVCWinApp
             this.listViewInstruments.Columns.AddRange(new ColumnHeader[] {
             this.columnName,
             this.columnSerial,
-            this.columnStatus});
+            this.columnStatus,
+            this.columnFound});
             this.columnName.Text = "Instrument";
             this.columnName.Width = 220;
             this.columnSerial.Text = "Serial";
             this.columnSerial.Width = 120;
             this.columnStatus.Text = "Status";
             this.columnStatus.Width = 180;
+            this.columnFound.Text = "Found by the last search";
+            this.columnFound.Width = 400;
             this.listViewInstruments.Dock = DockStyle.Fill;
             this.listViewInstruments.FullRowSelect = true;
             this.listViewInstruments.HideSelection = false;
             this.listViewInstruments.MultiSelect = false;
             this.listViewInstruments.Name = "listViewInstruments";
-            this.listViewInstruments.ShowItemToolTips = true;
             this.listViewInstruments.SmallImageList = this.imageListProducts;
             this.listViewInstruments.StateImageList = this.imageListStatus;
             this.listViewInstruments.View = View.Details;
@@ -165,7 +169,7 @@ namespace PVCWinApp
             // 
             // FormPVCWinApp
             // 
-            this.ClientSize = new Size(560, 320);
+            this.ClientSize = new Size(960, 320);
             this.Controls.Add(this.listViewInstruments);
             this.Controls.Add(this.toolStripMain);
             this.Name = "FormPVCWinApp";
@@ -214,6 +218,7 @@ namespace PVCWinApp
                     item = listViewInstruments.Items.Add(instrument.UniqueID, ClassProducts.CodeToName(instrument.ProductCode), instrument.ProductCode);
                     item.SubItems.Add(instrument.Serial);
                     item.SubItems.Add("");
+                    item.SubItems.Add("");
                     item.UseItemStyleForSubItems = false;
                 }
                 if (item.SubItems[2].Text != instrument.Status)
@@ -242,12 +247,12 @@ namespace PVCWinApp
                 }
 
                 RefreshList();
-                string info = "Port " + unit.portname + ", version " + unit.version;
+                string info = unit.portname + ", version " + unit.version;
                 if (unit.ExtraInfoValid)
                 {
-                    info += "\r\nConfigured: " + (unit.pvcconfigured ? "yes" : "no") + ", printer: " + unit.printer + ", autoprint: " + (unit.autoprint ? "yes" : "no");
+                    info += ", configured: " + (unit.pvcconfigured ? "yes" : "no") + ", printer: " + unit.printer.ToString().Substring(5) + ", autoprint: " + (unit.autoprint ? "yes" : "no");
                 }
-                listViewInstruments.Items[unit.UniqueID].ToolTipText = info;
+                listViewInstruments.Items[unit.UniqueID].SubItems[3].Text = info;
             }
             mTable.Save();
             Cursor.Current = Cursors.Default;

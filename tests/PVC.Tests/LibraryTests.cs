@@ -112,11 +112,16 @@ namespace PVC.Tests
             table.Restore(id);
             Assert.Equal(ClassPVCInstrumentParameters.yesno.No, table.GetInstrument(id).Save_Report_To_CSV_File);
 
-            table.GetInstrument(id).Save_Report_To_CSV_File = ClassPVCInstrumentParameters.yesno.Yes;
+            // Settings of another instrument changed after a Cancel are saved too.
+            string other = ClassPVCInstrumentParameters.MakeUniqueID("9999", "OTHER");
+            table.Add(other);
+            table.Restore(id);
+            table.GetInstrument(other).Save_Report_To_CSV_File = ClassPVCInstrumentParameters.yesno.Yes;
             table.Save();
-            Assert.Equal(ClassPVCInstrumentParameters.yesno.Yes, new ClassPVCInstrumentTable().GetInstrument(id).Save_Report_To_CSV_File);
+            Assert.Equal(ClassPVCInstrumentParameters.yesno.Yes, new ClassPVCInstrumentTable().GetInstrument(other).Save_Report_To_CSV_File);
 
             table.Delete(id);
+            table.Delete(other);
             Assert.False(new ClassPVCInstrumentTable().Found(id));
         }
 
