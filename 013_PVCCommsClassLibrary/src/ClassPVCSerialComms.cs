@@ -41,6 +41,8 @@ namespace PVCCommsClassLibrary
             {
                 mPort = new SerialPort(name, 9600, Parity.None, 8, StopBits.One);
                 mPort.Open();
+                // A newly opened port has received nothing yet, whatever the line held before.
+                mPort.DiscardInBuffer();
                 Thread.Sleep(ClassPVCPortSettings.PortOpenDelay);
             }
             catch (Exception e)
