@@ -188,7 +188,7 @@ namespace PVCWinApp
             ClassPVCInstrument instrument = null;
             if (listViewInstruments.SelectedItems.Count > 0)
             {
-                instrument = mTable.GetInstrument((string)listViewInstruments.SelectedItems[0].Name);
+                instrument = mTable.GetInstrument(listViewInstruments.SelectedItems[0].Name);
             }
             return instrument;
         }
