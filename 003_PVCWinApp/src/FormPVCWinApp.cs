@@ -234,6 +234,10 @@ namespace PVCWinApp
         {
             Cursor.Current = Cursors.WaitCursor;
             mPorts.Search();
+            foreach (ListViewItem item in listViewInstruments.Items)
+            {
+                item.SubItems[3].Text = "";
+            }
             foreach (DictionaryEntry entry in (Hashtable)mPorts.GetAttachedCollection())
             {
                 ClassPVCConnection unit = (ClassPVCConnection)entry.Value;

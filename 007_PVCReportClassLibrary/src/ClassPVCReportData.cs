@@ -78,7 +78,8 @@ namespace PVCReportClassLibrary
 
 		 /// <summary>
 		 /// Reset allocates any missing reference members and clears them in place, so the existing
-		 /// objects are reused. The footer centre defaults to "%P".
+		 /// objects are reused. The spreadsheet cell list, which Fill may share with another
+		 /// report, is replaced by a new one instead. The footer centre defaults to "%P".
 		 /// </summary>
 		 public void Reset()
 		 {
@@ -122,8 +123,7 @@ namespace PVCReportClassLibrary
              }
              mDescription.setting = "";
 
-             if (xlsData == null) xlsData = new List<xlsCellData>();
-             xlsData.Clear();
+             xlsData = new List<xlsCellData>();
              xlsCellLength = 1;
          }
 

@@ -78,6 +78,26 @@ namespace PVC.Tests
         }
 
         [Fact]
+        public void ReportWindowFilledAgainExportsTheNewExcelTable()
+        {
+            string dir = Paths.NewFolder();
+            ClassPVCReport loaded = new ClassPVCReport();
+            ClassPVCReportData window = new ClassPVCReportData();
+            window.Reset();
+            for (int fill = 0; fill < 2; fill++)
+            {
+                loaded.Reset();
+                loaded.LoadFile(Paths.Sample, Encoding.UTF8);
+                window.Fill(loaded.Copy());
+            }
+
+            Assert.True(window.Export(expaction.expxlsTable, Path.Combine(dir, "second.xls"), null));
+            string xls = File.ReadAllText(Path.Combine(dir, "second.xls"));
+            Assert.Contains("A9\tS03", xls);
+            Assert.Contains("B9\t0.3", xls);
+        }
+
+        [Fact]
         public void CommandsBeforeThePSDLineAreRefused()
         {
             ClassPVCReport report = new ClassPVCReport();
