@@ -81,9 +81,10 @@ namespace NLSClassLibrary
 				// Only positive decimal digits with optional leading zeros count as a code page,
 				// e.g. "0932" gives 932; "0" and "-1" stay 1252.
 				Regex reg = new Regex("^0*[1-9][0-9]*$");
-				if( reg.IsMatch(lngcode) )
+				// Too many digits for an int also stays 1252.
+				if( reg.IsMatch(lngcode) && int.TryParse(lngcode, out int digits) )
 				{
-					codepage = Convert.ToInt32(lngcode);
+					codepage = digits;
 				}
 			}
 
@@ -117,6 +118,11 @@ namespace NLSClassLibrary
 					{
 						buf += string.Format( "{0}" , c );
 					}
+				}
+				else
+				{
+					// A lone lead byte gives no character yet; the decoder keeps it for the next call.
+					mDecoder.GetChars( input, 0, input.Length, new char[0], 0, false );
 				}
 			}
 			catch( Exception e )

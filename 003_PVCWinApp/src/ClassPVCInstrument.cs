@@ -489,6 +489,7 @@ namespace PVCWinApp
             if (f != null)
             {
                 res = f.ShowDialog();
+                f.Dispose();
             }
 
             return res;

@@ -104,9 +104,8 @@ namespace PVCWinApp
         public void Restore(string instid)
         {
             ClassPVCInstrument instrument = new ClassPVCInstrument(instid);
-            // GetInstrument replaces the object made on the line before and returns null for an
-            // unknown ID.
-            instrument = GetInstrument(instid);
+            // The table's own object is used where there is one; an unknown ID keeps the new one.
+            instrument = GetInstrument(instid) ?? instrument;
 
             htInstruments.Remove(instid);
             // Reloads the saved options, then the instrument object is put back with them.

@@ -37,14 +37,14 @@ namespace PVCExcelClassLibrary
 
 						if (mExcelWorkSheets != null)
 						{	if (this.xltemp != xltemplates.none)
-							{	mExcelWorkSheets.Add(System.Reflection.Missing.Value,
+							{	mExcelWorkSheets.Add(mExcelWorkSheets.get_Item(1),
 									System.Reflection.Missing.Value, 1,
 									System.Reflection.Missing.Value);
 							}
 
-							// With a template, a new sheet is inserted at the front first, so the
+							// With a template, a new sheet is inserted before the first one, so the
 							// sheet at index 1 that gets renamed to the results name is the new
-							// one and the template's sheets are left alone.
+							// one and the template's sheets are left alone, whichever was active.
 							mExcelSheet = (Excel.Worksheet) mExcelWorkSheets.get_Item(1);
 
 							if (mExcelSheet != null)
@@ -139,10 +139,11 @@ namespace PVCExcelClassLibrary
 		{	if (mExcelBook != null)
 			{
 				// Version 12.0 and later save in the newer format unless the workbook came from an
-				// .xlt template, so an ".xls" destination is turned into ".xlsx". Replace changes
-				// every ".xls" in the path, not only the extension.
-				if (Convert.ToSingle(mExcel.Version) >= 12.0 && xltemp != xltemplates.xlt)
-				{	destination = destination.Replace(".xls", ".xlsx");
+				// .xlt template, so an ".xls" destination is turned into ".xlsx". The version reads
+				// the same in every culture.
+				if (Convert.ToSingle(mExcel.Version, CultureInfo.InvariantCulture) >= 12.0 && xltemp != xltemplates.xlt
+					&& destination.EndsWith(".xls"))
+				{	destination += "x";
 				}
 
 				// The old file is deleted first so SaveAs never stops on an overwrite prompt.
@@ -773,7 +774,7 @@ namespace PVCExcelClassLibrary
 				{	xltemp = xltemplates.xlt;
 				}
 				else if ( (WorkBookTemplate.EndsWith(".xltx") || WorkBookTemplate.EndsWith(".XLTX") )
-					&& Convert.ToSingle(mExcel.Version) >= 12.0 )
+					&& Convert.ToSingle(mExcel.Version, CultureInfo.InvariantCulture) >= 12.0 )
 				{	xltemp = xltemplates.xltx;
 				}
 			}

@@ -75,6 +75,7 @@ namespace PVCReportClassLibrary
          public ClassPVCReportDescription mDescription;
          public List<xlsCellData> xlsData;
          public int xlsCellLength;
+         public List<string> xCmd;
 
 		 /// <summary>
 		 /// Reset allocates any missing reference members and clears them in place, so the existing
@@ -164,8 +165,10 @@ namespace PVCReportClassLibrary
              mDescription.setting = data.mDescription.setting;
 
              xlsCellLength = data.xlsCellLength;
-             // The spreadsheet cell list is shared with the source rather than copied.
+             // The spreadsheet cell list and the $X commands are shared with the source rather
+             // than copied.
              xlsData = data.xlsData;
+             xCmd = data.xCmd;
 		 }
     
      }
@@ -231,9 +234,12 @@ namespace PVCReportClassLibrary
             xlsColIndex = 0;
             xlsColumnFormat = null;
             xlsCellLength = 1;
-            xlsTable.Clear();
+            // A new list, as Fill may have shared the old one with another report.
+            xlsTable = new List<xlsCellData>();
 
-            xCmd.Clear();
+            // A new list, which the definition carries to a report filled from a copy.
+            xCmd = new List<string>();
+            mReportDefinition.xCmd = xCmd;
         }
 
 		/// <summary>
@@ -481,9 +487,6 @@ namespace PVCReportClassLibrary
                 o.RowNext();
 
 				o.Close();
-                // The recorded $X commands are cleared after saving, so saving a second time
-                // writes none of them.
-                xCmd.Clear();
 			}
 		
 			return done;
@@ -1356,8 +1359,10 @@ namespace PVCReportClassLibrary
 		public void Fill(ReportData copydata)
 		{
 			// The state is cleared before the reset and fill, so no export can see a half-filled
-			// report. Complete is set only after the copy.
+			// report. Complete is set only after the copy. The definition starts from new objects,
+			// as copydata may share this instance's own.
 			mState = ereportstates.none;
+			mReportDefinition = new ReportData();
 			mReportDefinition.Reset();
 			mRelatedTables = 0;
 			mReportDefinition.Fill(copydata);
@@ -1366,6 +1371,7 @@ namespace PVCReportClassLibrary
             // change to either list shows in both.
             xlsTable = copydata.xlsData;
             xlsCellLength = copydata.xlsCellLength;
+            xCmd = copydata.xCmd;
         }
 
         /// <summary>

@@ -114,7 +114,10 @@ namespace PVCReportClassLibrary
 		public SizeF DrawSize(System.Drawing.Graphics gdi, float Width)
 		{
 			// Width is floored to whole units for measuring, so a width of 300.7 wraps at 300.
-			return gdi.MeasureString(mDescription.text, ClassPVCReportFont.Get(ClassPVCReportFont.fonttype.normal, FontStyle.Italic), (int)Math.Floor(Width));
+			using (Font font = ClassPVCReportFont.Get(ClassPVCReportFont.fonttype.normal, FontStyle.Italic))
+			{
+				return gdi.MeasureString(mDescription.text, font, (int)Math.Floor(Width));
+			}
 		}
 
 		private bool Draw(ref expdraw drawInfo)

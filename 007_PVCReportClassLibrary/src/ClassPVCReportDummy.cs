@@ -88,7 +88,10 @@ namespace PVCReportClassLibrary
         /// </summary>
         public SizeF DrawSize(Graphics gdi,  float Width)
 		{
-			return gdi.MeasureString(mText, ClassPVCReportFont.Get(ClassPVCReportFont.fonttype.normal, FontStyle.Italic),  (int)Math.Ceiling(Width));
+			using (Font font = ClassPVCReportFont.Get(ClassPVCReportFont.fonttype.normal, FontStyle.Italic))
+			{
+				return gdi.MeasureString(mText, font,  (int)Math.Ceiling(Width));
+			}
 		}
 
         /// <summary>

@@ -57,6 +57,7 @@ namespace PVCReportClassLibrary
 			SizeF	total;
 			Font	Footerfont = ClassPVCReportFont.Get(ClassPVCReportFont.fonttype.footer, System.Drawing.FontStyle.Regular);	
 			total = baseDrawSize(gdi, Width, Footerfont);
+			Footerfont.Dispose();
 			return total;
 		}
 		//	Draw Footer at current position
@@ -76,6 +77,7 @@ namespace PVCReportClassLibrary
                 System.Drawing.Pen pen = new Pen(Color.Black);
 				drawInfo.drawOrigin.Y += 0.5f * lineheight;
 				drawInfo.gdi.DrawLine(pen, drawInfo.drawOrigin.X, drawInfo.drawOrigin.Y, drawInfo.drawOrigin.X + drawInfo.drawWidth, drawInfo.drawOrigin.Y);
+				pen.Dispose();
 				drawInfo.drawOrigin.Y += 0.5f * lineheight;
 				baseDraw(action, ref drawInfo, FooterFont);
 			}

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 
 using DorteVex;
 using ZenlaVan;
@@ -350,6 +351,8 @@ namespace PVCReportClassLibrary
 			}
 		    normalf.Dispose();
 		    txtbrush.Dispose();
+		    solidgridpen.Dispose();
+		    dottedgridpen.Dispose();
 		}
 		
 		/// <summary>
@@ -380,11 +383,10 @@ namespace PVCReportClassLibrary
 						    {
 						        exportInfo.mSV.Cell("1");                       //axis type 0 = linear, 1 = log
 						        exportInfo.mSV.CellNext();
-						        // Log limits are written as raw values converted to Int16, so they
-						        // must lie between -32768 and 32767 after rounding.
-						        exportInfo.mSV.Cell(Convert.ToInt16(Math.Pow(10.0, mXaxis.Minimum)).ToString());     //axis min
+						        // Log limits are written as raw values, as they are loaded, to six significant digits.
+						        exportInfo.mSV.Cell(Math.Pow(10.0, mXaxis.Minimum).ToString("G6", CultureInfo.InvariantCulture));     //axis min
 						        exportInfo.mSV.CellNext();
-						        exportInfo.mSV.Cell(Convert.ToInt16(Math.Pow(10.0, mXaxis.Maximum)).ToString());     //axis max										
+						        exportInfo.mSV.Cell(Math.Pow(10.0, mXaxis.Maximum).ToString("G6", CultureInfo.InvariantCulture));     //axis max										
 						    }
 						    exportInfo.mSV.CellNext();
 
@@ -402,9 +404,9 @@ namespace PVCReportClassLibrary
 						    {
 						        exportInfo.mSV.Cell("1");                       //axis type 0 = linear, 1 = log
 						        exportInfo.mSV.CellNext();
-						        exportInfo.mSV.Cell(Convert.ToInt16(Math.Pow(10.0, mYaxis.Minimum)).ToString());     //axis min
+						        exportInfo.mSV.Cell(Math.Pow(10.0, mYaxis.Minimum).ToString("G6", CultureInfo.InvariantCulture));     //axis min
 						        exportInfo.mSV.CellNext();
-						        exportInfo.mSV.Cell(Convert.ToInt16(Math.Pow(10.0, mYaxis.Maximum)).ToString());     //axis max										
+						        exportInfo.mSV.Cell(Math.Pow(10.0, mYaxis.Maximum).ToString("G6", CultureInfo.InvariantCulture));     //axis max										
 						    }
 						}
 					else

@@ -120,10 +120,12 @@ namespace PVCReportClassLibrary
 			{
 				System.Drawing.Pen pxy = new System.Drawing.Pen(mColour, 1);
 				gdi.DrawPolygon(pxy, vp);
+				pxy.Dispose();
 				if(mFill)
 				{
 					System.Drawing.Brush bgrf = new System.Drawing.SolidBrush(mColour);
 					gdi.FillPolygon(bgrf, vp);
+					bgrf.Dispose();
 				}
 			}
 		}

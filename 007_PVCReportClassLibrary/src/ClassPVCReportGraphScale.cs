@@ -124,7 +124,7 @@ namespace PVCReportClassLibrary
 			plotxy.Y *= (mPlotMax.Y - mPlotMin.Y)/mPlotArea.Height;
 			plotxy.X += mPlotMin.X;
 			plotxy.Y += mPlotMin.Y;
-			plotxy.Y = mPlotMax.Y - plotxy.Y;
+			plotxy.Y = mPlotMax.Y + mPlotMin.Y - plotxy.Y;
             if (plotxy.X < mPlotMin.X) plotxy.X = mPlotMin.X;
             if (plotxy.X > mPlotMax.X) plotxy.X = mPlotMax.X;
             if (plotxy.Y < mPlotMin.Y) plotxy.Y = mPlotMin.Y;

@@ -57,6 +57,7 @@ namespace PVCReportClassLibrary
 			SizeF	total;
 			Font	headerfont = ClassPVCReportFont.Get(ClassPVCReportFont.fonttype.header, System.Drawing.FontStyle.Regular);	
 			total = baseDrawSize(gdi, Width, headerfont);
+			headerfont.Dispose();
 			return total;
 		}
 		//	Draw Header at current position
@@ -75,6 +76,7 @@ namespace PVCReportClassLibrary
                 System.Drawing.Pen pen = new Pen(Color.Black);
                 drawInfo.drawOrigin.Y += 1.5f * lineheight;
 				drawInfo.gdi.DrawLine(pen, drawInfo.drawOrigin.X, drawInfo.drawOrigin.Y, drawInfo.drawOrigin.X + drawInfo.drawWidth, drawInfo.drawOrigin.Y);
+				pen.Dispose();
 				drawInfo.drawOrigin.Y += 0.5f * lineheight;
 			}
 			else

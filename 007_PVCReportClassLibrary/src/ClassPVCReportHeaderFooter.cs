@@ -189,12 +189,12 @@ namespace PVCReportClassLibrary
 					text.text = Left;
 					if (Centre != string.Empty || Right != string.Empty)
 					{
-						// Fields are joined with the literal text \09 in save format; Right is
-						// omitted when empty, Centre only when both are.
-						text.text = text.text + "\\09" + Centre;
+						// Fields are joined with tabs, which save as \09; Right is omitted when
+						// empty, Centre only when both are.
+						text.text = text.text + "\t" + Centre;
 						if (Right != string.Empty)
 						{
-							text.text = text.text + "\\09" + Right;
+							text.text = text.text + "\t" + Right;
 						}
 					}
 					exportInfo.mSV.Cell("\"" + text.pvctext + "\"");
@@ -224,6 +224,7 @@ namespace PVCReportClassLibrary
 					exportInfo.mRTF.CellNext();
 					exportInfo.mRTF.Cell(FieldUpdatePage(Right, pageindex));
 					exportInfo.mRTF.RowNext();
+					OK = true;
 					break;
 				case	expaction.expxlsReport:
 					pageindex = (int)action;
@@ -240,6 +241,7 @@ namespace PVCReportClassLibrary
 					exportInfo.mExcel.Cell(FieldUpdatePage(Right, pageindex));
 					exportInfo.mExcel.RowNext();
 					exportInfo.mExcel.TableDone();
+					OK = true;
 					break;
 				case	expaction.expxlsTable:
 					break;

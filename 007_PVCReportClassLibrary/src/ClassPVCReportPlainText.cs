@@ -109,6 +109,7 @@ namespace PVCReportClassLibrary
                     rect.Width = drawInfo.drawWidth;
                     rect.Height = msize.Height;
                     drawInfo.gdi.DrawString(mPlaintext.text, pf, pBrush, rect, strFormat);
+                    strFormat.Dispose();
                     drawInfo.drawOrigin.Y += msize.Height;
                     }
                 pf.Dispose();

@@ -358,7 +358,7 @@ namespace PVCReportClassLibrary
 								if (row + 1 == mRow)
 								{
 									box.Height = cell.Y + lineheight - box.Y;
-									drawInfo.gdi.DrawRectangle(new Pen(Color.Black, 1), box.X, box.Y, box.Width, box.Height);
+									drawInfo.gdi.DrawRectangle(Pens.Black, box.X, box.Y, box.Width, box.Height);
 								}
 							}
 							else
@@ -366,7 +366,7 @@ namespace PVCReportClassLibrary
 								if (boxing == true)
 								{
 									box.Height = cell.Y - box.Y;
-									drawInfo.gdi.DrawRectangle(new Pen(Color.Black, 1), box.X, box.Y, box.Width, box.Height);
+									drawInfo.gdi.DrawRectangle(Pens.Black, box.X, box.Y, box.Width, box.Height);
 									boxing = false;
 								}
 							}
@@ -400,7 +400,7 @@ namespace PVCReportClassLibrary
 								if (boxing == true)
 								{
 									box.Height = cell.Y - box.Y;
-									drawInfo.gdi.DrawRectangle(new Pen(Color.Black, 1), box.X, box.Y, box.Width, box.Height);
+									drawInfo.gdi.DrawRectangle(Pens.Black, box.X, box.Y, box.Width, box.Height);
 								}
 							}
 							break;
@@ -423,9 +423,9 @@ namespace PVCReportClassLibrary
 				{
 					mPrintRow = 0;
 				}
-                // The extra line leaves a blank line under the table; this assumes the whole table
-                // was drawn from its origin.
-                drawInfo.drawOrigin.Y += (mRow + 1) * lineheight;
+                // The rows drawn from printrow, and an extra line that leaves a blank line under the
+                // table.
+                drawInfo.drawOrigin.Y += (mRow - printrow + 1) * lineheight;
             }
 			else
 			{
@@ -662,6 +662,7 @@ namespace PVCReportClassLibrary
 			SizeF	colSize = DrawWidth(gdi, font, cols);
 			// One extra line height matches the blank line Draw leaves under the table.
 			colSize.Height = Convert.ToSingle(font.Height * (mRow + 1));
+			font.Dispose();
 			return colSize;
 		}
 		private SizeF DrawWidth(System.Drawing.Graphics gdi, Font colFont, int colchars)

@@ -85,9 +85,10 @@ namespace PVCReportClassLibrary
             for (int i = 0; i < Input.Length; i++)
             {
                 char inchar = Input[i];
-                // Control characters 1 to 31 and the double quote become \hh in lowercase hex, so
-                // a tab gives \09 and " gives \22. NUL and backslash pass through unchanged.
-                if ((inchar > 0 && inchar < ' ') || inchar == '"')
+                // Control characters 1 to 31, the double quote and the backslash become \hh in
+                // lowercase hex, so a tab gives \09, " gives \22 and \ gives \5c. NUL passes
+                // through unchanged.
+                if ((inchar > 0 && inchar < ' ') || inchar == '"' || inchar == '\\')
                 {
                     int hi = inchar/16;
                     int lo = inchar%16;

@@ -104,7 +104,10 @@ namespace PVCReportClassLibrary
 		{
 			// Measured in the same bold underlined font used to draw it, or the centring would be
 			// off.
-			return gdi.MeasureString(mTitle.text, ClassPVCReportFont.Get(ClassPVCReportFont.fonttype.normal, FontStyle.Bold | FontStyle.Underline), (int)Math.Floor(Width));
+			using (Font font = ClassPVCReportFont.Get(ClassPVCReportFont.fonttype.normal, FontStyle.Bold | FontStyle.Underline))
+			{
+				return gdi.MeasureString(mTitle.text, font, (int)Math.Floor(Width));
+			}
 		}
 
 		private bool Draw(ref expdraw drawInfo)

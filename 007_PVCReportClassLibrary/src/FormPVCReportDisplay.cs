@@ -115,6 +115,7 @@ namespace PVCReportClassLibrary
         {
             expdraw exp_draw = DrawInfoGet();
             mReport.DisplayPageCurrent(exp_draw, mView);
+            exp_draw.gdi.Dispose();
             DisplaySetPageButtonEnables();
         }
         //----------------------------------------------------------------------------
@@ -122,6 +123,7 @@ namespace PVCReportClassLibrary
         {
             expdraw exp_draw = DrawInfoGet();
             mReport.DisplayPageFirst(exp_draw, mView);
+            exp_draw.gdi.Dispose();
             DisplaySetPageButtonEnables();
         }
         //----------------------------------------------------------------------------
@@ -129,6 +131,7 @@ namespace PVCReportClassLibrary
         {
             expdraw exp_draw = DrawInfoGet();
             mReport.DisplayPageNext(exp_draw, mView);
+            exp_draw.gdi.Dispose();
             DisplaySetPageButtonEnables();
         }
         //----------------------------------------------------------------------------
@@ -136,6 +139,7 @@ namespace PVCReportClassLibrary
         {
             expdraw exp_draw = DrawInfoGet();
             mReport.DisplayPagePrevious(exp_draw, mView);
+            exp_draw.gdi.Dispose();
             DisplaySetPageButtonEnables();
         }
         //----------------------------------------------------------------------------

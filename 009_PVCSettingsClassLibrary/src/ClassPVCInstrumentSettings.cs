@@ -42,22 +42,24 @@ namespace PVCSettingsClassLibrary
             fname = fname + "\\" + instrumentsFilename;
             // OpenOrCreate creates an empty file on first run; the zero length check then leaves
             // the list empty instead of failing to deserialize.
-            FileStream fi = new FileStream(fname, FileMode.OpenOrCreate, FileAccess.Read);
-            if (fi.Length > 0)
+            // The stream is closed even if deserialization throws.
+            using (FileStream fi = new FileStream(fname, FileMode.OpenOrCreate, FileAccess.Read))
             {
-                XmlSerializer s = new XmlSerializer(typeof(List<ClassPVCInstrumentParameters>));
-                XmlReaderSettings readerSettings = new XmlReaderSettings();
-                // DTDs are refused and no external resolver is used, so the file cannot pull in
-                // external entities.
-                readerSettings.DtdProcessing = DtdProcessing.Prohibit;
-                readerSettings.XmlResolver = null;
-                using (XmlReader reader = XmlReader.Create(fi, readerSettings))
+                if (fi.Length > 0)
                 {
-                    Instrumentsettinglist = (List<ClassPVCInstrumentParameters>)s.Deserialize(reader);
+                    XmlSerializer s = new XmlSerializer(typeof(List<ClassPVCInstrumentParameters>));
+                    XmlReaderSettings readerSettings = new XmlReaderSettings();
+                    // DTDs are refused and no external resolver is used, so the file cannot pull in
+                    // external entities.
+                    readerSettings.DtdProcessing = DtdProcessing.Prohibit;
+                    readerSettings.XmlResolver = null;
+                    using (XmlReader reader = XmlReader.Create(fi, readerSettings))
+                    {
+                        Instrumentsettinglist = (List<ClassPVCInstrumentParameters>)s.Deserialize(reader);
+                    }
                 }
+                fi.Close();
             }
-            // Not reached if deserialization throws, and the stream then stays open.
-            fi.Close();
         }
         /// <summary>
         /// Record the XML settings

@@ -207,6 +207,7 @@ namespace PVCSettingsClassLibrary
                                 }
                             }
                         }
+                        hklm.Close();
                     }
                 }
                 catch

@@ -88,10 +88,10 @@ namespace PVCSVClassLibrary
       if (field != string.Empty)
       {
         int index = field.IndexOf(this.separator);
-        // Quotes text containing the separator so it stays one cell. Text already starting with a
-        // quote or "$X" is written as given.
+        // Quotes text containing the separator so it stays one cell, doubling any quote inside.
+        // Text already starting with a quote or "$X" is written as given.
         if (index >= 0 && !field.StartsWith("\"") && !field.StartsWith("$X"))
-          field = "\"" + field + "\"";
+          field = "\"" + field.Replace("\"", "\"\"") + "\"";
       }
       sw.Write(field);
     }

@@ -63,7 +63,7 @@ namespace DorteVex{
                         xltemp = xltemplates.xlt;
                     }else if(wbtemplate.EndsWith(".xltx") || wbtemplate.EndsWith(".XLTX")){
                         //エクセル2007以降
-                        if(Convert.ToSingle(xlsApp.Version) >= 12){
+                        if(Convert.ToSingle(xlsApp.Version, System.Globalization.CultureInfo.InvariantCulture) >= 12){
                             xltemp = xltemplates.xltx;
                         }
                     }
@@ -112,9 +112,9 @@ namespace DorteVex{
             Int32 widthMergeCount = mergeCount;
 
             //縦方向にセルを増やす
-            if(mergeCount > cellLength){
+            if(mergeCount > cellLength && cellLength > 0){
                 // Integer division: mergeCount 7 with cellLength 3 spans 2 extra rows and 3 extra
-                // columns; with cellLength 0 and a positive mergeCount this throws.
+                // columns; a cellLength of 0 merges across only.
                 heightMergeCount = mergeCount / cellLength;
                 widthMergeCount = cellLength;
             }
@@ -149,12 +149,11 @@ namespace DorteVex{
         /// </summary>
         /// <param name="filename">保存先ファイル名</param>
         public void Save(string filename){
-            if(Convert.ToSingle(xlsApp.Version) >= 12){
+            if(Convert.ToSingle(xlsApp.Version, System.Globalization.CultureInfo.InvariantCulture) >= 12){
                 //エクセルバージョン２００７以上
-                if(this.xltemp != xltemplates.xlt && !filename.EndsWith(".xlsx")){
-                    // Replace changes every ".xls" in the path, not just the extension, and a name
-                    // ending in ".xlsx" is left as it is.
-                    filename = filename.Replace(".xls", ".xlsx");
+                if(this.xltemp != xltemplates.xlt && filename.EndsWith(".xls")){
+                    // Only the extension changes, and a name ending in ".xlsx" is left as it is.
+                    filename += "x";
                 }
             }
             // An existing file is deleted first so SaveAs does not stop to ask about overwriting
@@ -216,9 +215,10 @@ namespace DorteVex{
         /// </summary>
         public void Close(){
             if(theBook != null){
-                // True saves changes on close; the Excel application itself is not quit here.
+                // True saves changes on close; then the Excel application is quit.
                 theBook.Close(true, missing, missing);
             }
+            xlsApp.Quit();
         }
 
         /// <summary>

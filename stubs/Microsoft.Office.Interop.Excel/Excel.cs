@@ -96,15 +96,15 @@ namespace Microsoft.Office.Interop.Excel
         public object this[object index] { get { return get_Item(index); } }
         public object get_Item(object index) { return Items[Convert.ToInt32(index) - 1]; }
 
-        // New sheets go in front of the active one and become active, as Excel does when neither
-        // Before nor After is given.
+        // New sheets go in front of Before, or of the active one when neither Before nor After is
+        // given, and become active.
         public object Add(object Before, object After, object Count, object Type)
         {
             int count = (Count is int) ? (int)Count : 1;
             for (int i = 0; i < count; i++)
             {
                 object sheet = charts ? (object)new _Chart() : new Worksheet();
-                int at = (Active == null) ? 0 : Items.IndexOf(Active);
+                int at = Items.Contains(Before) ? Items.IndexOf(Before) : (Active == null) ? 0 : Items.IndexOf(Active);
                 Items.Insert(at, sheet);
                 Active = sheet;
             }

@@ -59,6 +59,10 @@ namespace PVC.Tests
             ClassNLS nls = new ClassNLS("utf-8");
             Assert.Equal("A", nls.GetChars(new byte[] { 0x41, 0xE3, 0x81 }));
             Assert.Equal("\u3042", nls.GetChars(new byte[] { 0x82 }));
+            // Byte by byte, as a slow line delivers them.
+            Assert.Equal("", nls.GetChars(new byte[] { 0xE3 }));
+            Assert.Equal("", nls.GetChars(new byte[] { 0x81 }));
+            Assert.Equal("\u3042", nls.GetChars(new byte[] { 0x82 }));
         }
 
         [Fact]
@@ -106,11 +110,15 @@ namespace PVC.Tests
         public void CancelledSettingsAreRestoredFromTheFile()
         {
             string id = ClassPVCInstrumentParameters.MakeUniqueID("9999", "RESTORE");
+            ClassPVCInstrumentTable older = new ClassPVCInstrumentTable();
             ClassPVCInstrumentTable table = new ClassPVCInstrumentTable();
             table.Add(id);
             table.GetInstrument(id).Save_Report_To_CSV_File = ClassPVCInstrumentParameters.yesno.Yes;
             table.Restore(id);
             Assert.Equal(ClassPVCInstrumentParameters.yesno.No, table.GetInstrument(id).Save_Report_To_CSV_File);
+            // A table that did not hold the instrument yet takes it from the file.
+            older.Restore(id);
+            Assert.True(older.Found(id));
 
             // Settings of another instrument changed after a Cancel are saved too.
             string other = ClassPVCInstrumentParameters.MakeUniqueID("9999", "OTHER");

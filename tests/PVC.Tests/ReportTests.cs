@@ -1,7 +1,9 @@
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
 using PVCReportClassLibrary;
+using PVCSettingsClassLibrary;
 using Xunit;
 
 namespace PVC.Tests
@@ -43,14 +45,65 @@ namespace PVC.Tests
         {
             string dir = Paths.NewFolder();
             ClassPVCReport report = Load(Paths.Sample);
+            report.Title = @"Results in C:\1a\data";
             Assert.True(report.Export(expaction.save, Path.Combine(dir, "first.pvc"), null));
+            // Saved a second time, the same report still writes its Excel table commands.
+            Assert.True(report.Export(expaction.save, Path.Combine(dir, "twice.pvc"), null));
+            Assert.Equal(File.ReadAllText(Path.Combine(dir, "first.pvc")), File.ReadAllText(Path.Combine(dir, "twice.pvc")));
 
             ClassPVCReport again = Load(Path.Combine(dir, "first.pvc"));
             Assert.True(again.IsComplete());
             Assert.Equal(report.Title, again.Title);
+            Assert.Equal("Concentration", again.Copy().mHeader.Centre);
             Assert.True(again.Export(expaction.save, Path.Combine(dir, "second.pvc"), null));
             Assert.Equal(File.ReadAllText(Path.Combine(dir, "first.pvc")), File.ReadAllText(Path.Combine(dir, "second.pvc")));
             Assert.StartsWith("$PSD 4 \"Concentration\" \"7121\" 12345 32 \"utf-8\"", File.ReadAllText(Path.Combine(dir, "first.pvc")));
+            Assert.Contains("$XC \"S03\"", File.ReadAllText(Path.Combine(dir, "second.pvc")));
+        }
+
+        [Fact]
+        public void LogAxisLimitsAreSavedAsLoaded()
+        {
+            string dir = Paths.NewFolder();
+            ClassPVCReport report = new ClassPVCReport();
+            foreach (string line in new[] { "$PSD 4 \"Absorbance\" \"7121\" 12345 32", "$PSG",
+                "$PAX \"Dilution\" 1 0.1 100000 \"Signal\" 1 1 50000", "$PPY 1 1 1 3 0.5 5 50", "$PEG", "$PED" })
+            {
+                Assert.True(report.LoadLine(line));
+            }
+            Assert.True(report.Export(expaction.save, Path.Combine(dir, "log.pvc"), null));
+            Assert.Contains("$PAX \"Dilution\" 1 0.1 100000 \"Signal\" 1 1 50000", File.ReadAllText(Path.Combine(dir, "log.pvc")));
+        }
+
+        [Fact]
+        public void PlotPointsMapToTheDeviceAndBack()
+        {
+            ClassPVCReportGraphScale scale = new ClassPVCReportGraphScale(new RectangleF(0, 0, 640, 480));
+            scale.Paper(new RectangleF(0, 0, 640, 480), true, true);
+            scale.PlotLimits(new PointF(200, 0.5F), new PointF(400, 2));
+            PointF back = scale.GDIToPlotPoint(scale.PlotPointToGDI(new PointF(300, 1.5F)));
+            Assert.Equal(300, back.X, 2);
+            Assert.Equal(1.5, back.Y, 2);
+        }
+
+        [Fact]
+        public void ItemsAfterAContinuedTableFollowItOnTheSamePage()
+        {
+            ClassPVCReport report = Load(Paths.Sample);
+            int pages = 1;
+            using (Bitmap panel = new Bitmap(800, 500))
+            using (Graphics gdi = Graphics.FromImage(panel))
+            {
+                PointF origin = new PointF(0, 0);
+                report.DisplayPageReset(ClassPVCInstrumentParameters.DisplayFormat.Complete);
+                report.DisplayPageCurrent(new expdraw(gdi, ref origin, 800, 500), ClassPVCInstrumentParameters.DisplayFormat.Complete);
+                for (; report.DisplayHasNextPage(); pages++)
+                {
+                    report.DisplayPageNext(new expdraw(gdi, ref origin, 800, 500), ClassPVCInstrumentParameters.DisplayFormat.Complete);
+                }
+            }
+            // The first rows; the last rows, the note and the first graph; the second graph.
+            Assert.Equal(3, pages);
         }
 
         [Fact]
@@ -95,6 +148,19 @@ namespace PVC.Tests
             string xls = File.ReadAllText(Path.Combine(dir, "second.xls"));
             Assert.Contains("A9\tS03", xls);
             Assert.Contains("B9\t0.3", xls);
+            // Saved from the window, the report keeps its Excel table commands.
+            Assert.True(window.Export(expaction.save, Path.Combine(dir, "window.pvc"), null));
+            Assert.Contains("$XC \"S03\"", File.ReadAllText(Path.Combine(dir, "window.pvc")));
+
+            // A window reset for another report leaves the Excel table it was filled from.
+            int cells = loaded.Copy().xlsData.Count;
+            window.Reset();
+            Assert.Equal(cells, loaded.Copy().xlsData.Count);
+
+            // A report filled from its own copy keeps what it held.
+            loaded.Fill(loaded.Copy());
+            Assert.Equal("Nucleic acid concentration", loaded.Title);
+            Assert.Equal(5, loaded.Copy().mItems.Count);
         }
 
         [Fact]
