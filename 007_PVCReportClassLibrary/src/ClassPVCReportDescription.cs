@@ -114,10 +114,10 @@ namespace PVCReportClassLibrary
 		public SizeF DrawSize(System.Drawing.Graphics gdi, float Width)
 		{
 			// Width is floored to whole units for measuring, so a width of 300.7 wraps at 300.
-			using (Font font = ClassPVCReportFont.Get(ClassPVCReportFont.fonttype.normal, FontStyle.Italic))
-			{
-				return gdi.MeasureString(mDescription.text, font, (int)Math.Floor(Width));
-			}
+			Font font = ClassPVCReportFont.Get(ClassPVCReportFont.fonttype.normal, FontStyle.Italic);
+			SizeF size = gdi.MeasureString(mDescription.text, font, (int)Math.Floor(Width));
+			font.Dispose();
+			return size;
 		}
 
 		private bool Draw(ref expdraw drawInfo)

@@ -88,10 +88,10 @@ namespace PVCReportClassLibrary
         /// </summary>
         public SizeF DrawSize(Graphics gdi,  float Width)
 		{
-			using (Font font = ClassPVCReportFont.Get(ClassPVCReportFont.fonttype.normal, FontStyle.Italic))
-			{
-				return gdi.MeasureString(mText, font,  (int)Math.Ceiling(Width));
-			}
+			Font font = ClassPVCReportFont.Get(ClassPVCReportFont.fonttype.normal, FontStyle.Italic);
+			SizeF size = gdi.MeasureString(mText, font, (int)Math.Ceiling(Width));
+			font.Dispose();
+			return size;
 		}
 
         /// <summary>

@@ -383,7 +383,8 @@ namespace PVCReportClassLibrary
 						    {
 						        exportInfo.mSV.Cell("1");                       //axis type 0 = linear, 1 = log
 						        exportInfo.mSV.CellNext();
-						        // Log limits are written as raw values, as they are loaded, to six significant digits.
+						        // Log limits are written as raw values, as they are loaded, to six
+						        // significant digits.
 						        exportInfo.mSV.Cell(Math.Pow(10.0, mXaxis.Minimum).ToString("G6", CultureInfo.InvariantCulture));     //axis min
 						        exportInfo.mSV.CellNext();
 						        exportInfo.mSV.Cell(Math.Pow(10.0, mXaxis.Maximum).ToString("G6", CultureInfo.InvariantCulture));     //axis max										

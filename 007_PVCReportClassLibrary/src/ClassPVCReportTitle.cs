@@ -104,10 +104,10 @@ namespace PVCReportClassLibrary
 		{
 			// Measured in the same bold underlined font used to draw it, or the centring would be
 			// off.
-			using (Font font = ClassPVCReportFont.Get(ClassPVCReportFont.fonttype.normal, FontStyle.Bold | FontStyle.Underline))
-			{
-				return gdi.MeasureString(mTitle.text, font, (int)Math.Floor(Width));
-			}
+			Font font = ClassPVCReportFont.Get(ClassPVCReportFont.fonttype.normal, FontStyle.Bold | FontStyle.Underline);
+			SizeF size = gdi.MeasureString(mTitle.text, font, (int)Math.Floor(Width));
+			font.Dispose();
+			return size;
 		}
 
 		private bool Draw(ref expdraw drawInfo)

@@ -58,7 +58,6 @@ namespace PVCSettingsClassLibrary
                         Instrumentsettinglist = (List<ClassPVCInstrumentParameters>)s.Deserialize(reader);
                     }
                 }
-                fi.Close();
             }
         }
         /// <summary>
